@@ -135,25 +135,18 @@ namespace Elements
                 MainCubeCanvas.Height = value;
             }
         }
-        /// <summary>
-        /// The getter reads Background while the setter writes CanvasBackground, so the two may
-        /// differ.
-        /// </summary>
         public Brush CanvasBackground
         {
-            get { return cs.Background; }
+            get { return cs.CanvasBackground; }
             set
             {
                 cs.CanvasBackground = value;
                 MainCubeCanvas.Background = value;
             }
         }
-        /// <summary>
-        /// The getter reads Opacity while the setter writes CanvasOpacity, so the two may differ.
-        /// </summary>
         public double CanvasOpacity
         {
-            get { return cs.Opacity; }
+            get { return cs.CanvasOpacity; }
             set
             {
                 cs.CanvasOpacity = value;

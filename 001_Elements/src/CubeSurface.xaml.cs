@@ -14,7 +14,7 @@ namespace Elements
     public partial class CubeSurface : UserControl
     {
         /// <summary>
-        /// Rotation in radians used by the projection; derived from the integer angles at the end
+        /// Rotation in radians used by the projection; derived from the integer angles at the start
         /// of SetCubeByRotateAngels.
         /// </summary>
         private double _xRotation = 0.0;
@@ -440,6 +440,11 @@ namespace Elements
             double ny;
             double nz;
 
+            // Degrees to radians with 0.0175 close to pi/180: 90 degrees gives 1.575.
+            _yRotation = this._angleX * 0.0175;
+            _xRotation = this._angleY * 0.0175;
+            _zRotation = this._angelZ * 0.0175;
+
             // Perspective: screen = rotated * offset / (z + zoom) + centre. With size 150, zoom is
             // 710, so a point at x 150, z 0 lands 59 pixels right of centre.
             const double offset = 280;
@@ -496,10 +501,6 @@ namespace Elements
 
                 spinningCubeCanvas.Children.Add(polygon);
             }
-            // Degrees to radians with 0.0175 close to pi/180: 90 degrees gives 1.575.
-            _yRotation = this._angleX * 0.0175;
-            _xRotation = this._angleY * 0.0175;
-            _zRotation = this._angelZ * 0.0175;
         }
 
         /// <summary>

@@ -78,6 +78,7 @@ namespace Elements
             ImageWidth = imageWidth;
             ImageHeight = imageHeight;
             ImageURL = imageURL;
+            Location = location;
             CreateDistortImage();
         }
 
