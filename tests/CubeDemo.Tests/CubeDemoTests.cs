@@ -33,9 +33,9 @@ namespace CubeDemo.Tests
             var cube = Named<Cube>(cubeName);
             Assert.Equal(background, ((SolidColorBrush)cube.CanvasBackground).Color);
             Assert.Equal(background, ((SolidColorBrush)Named<Ellipse>("back_ellipse").Fill).Color);
-            Assert.All(Visuals.Below<Polygon>(Visuals.SurfaceOf(cube)), side => Assert.Equal(faces, ((SolidColorBrush)side.Fill).Color));
-            Face[] shown = Visuals.Below<Face>(cube).ToArray();
             CubeSurface surface = Visuals.SurfaceOf(cube);
+            Assert.All(Visuals.Below<Polygon>(surface), side => Assert.Equal(faces, ((SolidColorBrush)side.Fill).Color));
+            Face[] shown = Visuals.Below<Face>(cube).ToArray();
             Assert.Equal(surface.FacesLocations.Count(side => side.IsVisible), shown.Length);
             Assert.All(shown, face => Assert.All(Visuals.Below<Polygon>(face), triangle => Assert.StartsWith(pictures, Visuals.PictureOf(triangle))));
             Assert.NotEmpty(shown.SelectMany(face => Visuals.Below<Polygon>(face)));
