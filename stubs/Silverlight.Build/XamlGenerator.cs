@@ -11,12 +11,7 @@ namespace Silverlight.Build
     [Generator]
     public sealed class XamlGenerator : IIncrementalGenerator
     {
-        private const string PresentationNamespace = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
-        private static readonly XNamespace XamlNamespace = "http://schemas.microsoft.com/winfx/2006/xaml";
-        private static readonly string[] PresentationClrNamespaces =
-        {
-            "System.Windows", "System.Windows.Controls", "System.Windows.Shapes", "System.Windows.Media", "System.Windows.Media.Imaging",
-        };
+        private static readonly XNamespace XamlNamespace = XamlNames.XamlNamespace;
 
         public void Initialize(IncrementalGeneratorInitializationContext context)
         {
@@ -65,13 +60,8 @@ namespace Silverlight.Build
         // the compiler names it.
         private static string TypeName(XName name, Compilation compilation)
         {
-            string[] candidates = PresentationClrNamespaces.Select(clrNamespace => clrNamespace + "." + name.LocalName).ToArray();
-            if (name.NamespaceName != PresentationNamespace)
-            {
-                string clrNamespace = name.NamespaceName.Split(';')[0];
-                candidates = new[] { clrNamespace.Substring(clrNamespace.IndexOf(':') + 1) + "." + name.LocalName };
-            }
-            INamedTypeSymbol type = candidates.Select(compilation.GetTypeByMetadataName).FirstOrDefault(symbol => symbol != null);
+            INamedTypeSymbol type = XamlNames.TypeNames(name.NamespaceName, name.LocalName, out _)
+                .Select(compilation.GetTypeByMetadataName).FirstOrDefault(symbol => symbol != null);
             return type == null ? name.LocalName : type.ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat);
         }
     }

@@ -14,13 +14,7 @@ namespace Silverlight
 {
     internal static class XamlLoader
     {
-        private const string PresentationNamespace = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
-        private const string XamlNamespace = "http://schemas.microsoft.com/winfx/2006/xaml";
         private const string ComponentMarker = ";component/";
-        private static readonly string[] PresentationClrNamespaces =
-        {
-            "System.Windows", "System.Windows.Controls", "System.Windows.Shapes", "System.Windows.Media", "System.Windows.Media.Imaging",
-        };
 
         public static void Load(object component, Uri resourceLocator)
         {
@@ -51,7 +45,7 @@ namespace Silverlight
             {
                 if (attribute.IsNamespaceDeclaration)
                     continue;
-                if (attribute.Name.Namespace == XamlNamespace)
+                if (attribute.Name.Namespace == XamlNames.XamlNamespace)
                 {
                     if (attribute.Name.LocalName == "Name")
                     {
@@ -82,7 +76,7 @@ namespace Silverlight
             if (dot > 0)
             {
                 // An attached property, such as Canvas.Left, is set through its owner's static SetLeft.
-                Type owner = ResolveType(XName.Get(name.Substring(0, dot), PresentationNamespace));
+                Type owner = ResolveType(XName.Get(name.Substring(0, dot), XamlNames.PresentationNamespace));
                 MethodInfo setter = owner.GetMethod("Set" + name.Substring(dot + 1), BindingFlags.Public | BindingFlags.Static)
                     ?? throw new InvalidOperationException("No attached property " + name);
                 setter.Invoke(null, new[] { instance, Convert(value, setter.GetParameters()[1].ParameterType) });
@@ -144,22 +138,12 @@ namespace Silverlight
 
         private static Type ResolveType(XName name)
         {
-            string xmlNamespace = name.NamespaceName;
-            if (xmlNamespace == PresentationNamespace)
+            string[] typeNames = XamlNames.TypeNames(name.NamespaceName, name.LocalName, out string assemblyName);
+            Assembly assembly = assemblyName == null ? typeof(UIElement).Assembly
+                : assemblyName.Length > 0 ? Assembly.Load(assemblyName) : null;
+            foreach (string typeName in typeNames)
             {
-                foreach (string clrNamespace in PresentationClrNamespaces)
-                {
-                    Type type = typeof(UIElement).Assembly.GetType(clrNamespace + "." + name.LocalName);
-                    if (type != null)
-                        return type;
-                }
-            }
-            else if (xmlNamespace.StartsWith("clr-namespace:", StringComparison.Ordinal))
-            {
-                // clr-namespace:Namespace;assembly=Assembly
-                string[] parts = xmlNamespace.Substring("clr-namespace:".Length).Split(';');
-                string assemblyName = parts.Length > 1 ? parts[1].Substring(parts[1].IndexOf('=') + 1) : null;
-                Type type = assemblyName == null ? null : Assembly.Load(assemblyName).GetType(parts[0] + "." + name.LocalName);
+                Type type = assembly?.GetType(typeName);
                 if (type != null)
                     return type;
             }
