@@ -27,9 +27,9 @@ namespace Elements
         /// Half-extents: vertices sit at plus and minus these values, so a size of 150 spans 300
         /// units before projection.
         /// </summary>
-        private static double CubeXSize;
-        private static double CubeYSize;
-        private static double CubeZSize;
+        private double CubeXSize;
+        private double CubeYSize;
+        private double CubeZSize;
         /// <summary>
         /// Indexed by (int)FaceLocation, so it must hold exactly six entries in enum order.
         /// </summary>

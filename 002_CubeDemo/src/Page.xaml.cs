@@ -245,15 +245,17 @@ namespace CubeDemo
 
         private void HandleMouseDown(object sender, MouseButtonEventArgs e)
         {
-            // Positions are taken relative to the whole plug-in (null), so the cube keeps turning
-            // even after the pointer leaves it.
+            // Positions are taken relative to the whole plug-in (null), and the mouse is captured,
+            // so the cube keeps turning, and takes the release, after the pointer leaves it.
             mousePosition = e.GetPosition(null);
             isMouseCaptured = true;
+            ((UIElement)sender).CaptureMouse();
         }
 
         private void HandleMouseUp(object sender, MouseButtonEventArgs e)
         {
             isMouseCaptured = false;
+            ((UIElement)sender).ReleaseMouseCapture();
             // The stored point is cleared here, but the next drag reads a fresh point on mouse
             // down.
             mousePosition.X = mousePosition.Y = 0;

@@ -46,9 +46,9 @@ namespace Silverlight
 
         public static void MouseDown(UIElement element, Point position) { Deliver(() => element.OnMouseLeftButtonDown(new MouseButtonEventArgs(position))); }
 
-        public static void MouseMove(UIElement element, Point position) { Deliver(() => element.OnMouseMove(new MouseEventArgs(position))); }
+        public static void MouseMove(UIElement element, Point position) { Deliver(() => (UIElement.mouseCaptured ?? element).OnMouseMove(new MouseEventArgs(position))); }
 
-        public static void MouseUp(UIElement element, Point position) { Deliver(() => element.OnMouseLeftButtonUp(new MouseButtonEventArgs(position))); }
+        public static void MouseUp(UIElement element, Point position) { Deliver(() => (UIElement.mouseCaptured ?? element).OnMouseLeftButtonUp(new MouseButtonEventArgs(position))); }
 
         /// <summary>
         /// Ticks the started timers, the one due first each time, one interval at a time, until

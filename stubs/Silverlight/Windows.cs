@@ -53,6 +53,23 @@ namespace System.Windows
         internal void OnMouseLeftButtonDown(Input.MouseButtonEventArgs e) { MouseLeftButtonDown?.Invoke(this, e); }
         internal void OnMouseLeftButtonUp(Input.MouseButtonEventArgs e) { MouseLeftButtonUp?.Invoke(this, e); }
         internal void OnMouseMove(Input.MouseEventArgs e) { MouseMove?.Invoke(this, e); }
+
+        /// <summary>
+        /// The element that has captured the mouse; moves and releases go to it wherever the pointer is.
+        /// </summary>
+        internal static UIElement mouseCaptured;
+
+        public bool CaptureMouse()
+        {
+            mouseCaptured = this;
+            return true;
+        }
+
+        public void ReleaseMouseCapture()
+        {
+            if (mouseCaptured == this)
+                mouseCaptured = null;
+        }
     }
 
     public abstract class FrameworkElement : UIElement

@@ -10,8 +10,8 @@ using Elements.Core;
 using Silverlight;
 using Xunit;
 
-// CubeSurface's box sizes, the page's step counter, the started timers and Application.Current
-// are static, so the tests run one at a time.
+// The page's step counter, the started timers, the mouse capture and Application.Current are
+// static, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace CubeDemo.Tests
@@ -110,6 +110,20 @@ namespace CubeDemo.Tests
         }
 
         [Fact]
+        public void FaceMapsAPictureOntoARectangleOfItsOwnSizePixelForPixel()
+        {
+            var face = new Face(400, 400, 300, 150, "/images/test.jpg", FaceLocation.Front);
+
+            face.MakeDistortion(new Point(0, 0), new Point(300, 0), new Point(300, 150), new Point(0, 150));
+
+            Assert.All(Visuals.Below<Polygon>(face), triangle =>
+            {
+                Matrix matrix = ((MatrixTransform)((TransformGroup)triangle.Fill.Transform).Children[0]).Matrix;
+                Assert.Equal(new[] { 1.0, 1.0 }, new[] { matrix.M11, matrix.M22 });
+            });
+        }
+
+        [Fact]
         public void CubeShowsAFaceForEachVisibleSide()
         {
             var cube = new Cube();
@@ -124,6 +138,20 @@ namespace CubeDemo.Tests
             var visible = Enumerable.Range(0, 6).Where(side => surface.FacesLocations[side].IsVisible).Select(side => (FaceLocation)side);
             Assert.Equal(3, visible.Count());
             Assert.Equal(visible.OrderBy(side => side), Visuals.Below<Face>(cube).Select(face => face.Location).OrderBy(side => side));
+        }
+
+        [Fact]
+        public void CubeKeepsItsOwnSizeBesideAnotherCube()
+        {
+            var cube = new Cube();
+            cube.SetCubeDimentions(240, 114, 182);
+            cube.RotateCube(30, 20, 0);
+            Point corner = Visuals.SurfaceOf(cube).FacesLocations[(int)FaceLocation.Front].LeftTopCorner;
+
+            new Cube().SetCubeDimentions(100, 100, 100);
+            cube.RotateCube(30, 20, 0);
+
+            Assert.Equal(corner, Visuals.SurfaceOf(cube).FacesLocations[(int)FaceLocation.Front].LeftTopCorner);
         }
 
         [Fact]

@@ -242,9 +242,10 @@ namespace Elements.Core
                 double corrx = 0;
                 double corry = 0;
                 double sampleRate = _SegmentCount;
-                // Screen length of one source cell; a cell of 150 image pixels mapped to 150
+                // Width and height of one source cell; a cell of 150 image pixels mapped to 150
                 // screen pixels gives a scale of 1.
                 double tmp1 = _SourceWidth / sampleRate;
+                double tmp2 = _SourceHeight / sampleRate;
 
 
 
@@ -303,12 +304,12 @@ namespace Elements.Core
                     translateMatrix.OffsetX = ttfx - x1;
                     translateMatrix.OffsetY = ttfy - y1;
 
-                    // Columns are the screen steps along the image's x and y edges, divided by one
-                    // cell's length.
+                    // Columns are the screen steps along the image's x and y edges, divided by the
+                    // cell's width and height.
                     translateMatrix.M11 = (x2 - x1) / tmp1;
                     translateMatrix.M12 = (y2 - y1) / tmp1;
-                    translateMatrix.M21 = (x3 - x2) / tmp1;
-                    translateMatrix.M22 = (y3 - y2) / tmp1;
+                    translateMatrix.M21 = (x3 - x2) / tmp2;
+                    translateMatrix.M22 = (y3 - y2) / tmp2;
 
                     
 
@@ -360,7 +361,7 @@ namespace Elements.Core
                         || (x3 < Width && y3 < Height)
                         || (x4 < Width && y4 < Height))
                     && ((x1 > -150 && y1 > -150)
-                        || (x3 > -510 && y3 > -150)
+                        || (x3 > -150 && y3 > -150)
                         || (x4 > -150 && y4 > -150)))
                 {
                     //triangle 2
@@ -399,8 +400,8 @@ namespace Elements.Core
 
                     translateMatrix.M11 = (x3 - x4) / tmp1;
                     translateMatrix.M12 = (y3 - y4) / tmp1;
-                    translateMatrix.M21 = (x4 - x1) / tmp1;
-                    translateMatrix.M22 = (y4 - y1) / tmp1;
+                    translateMatrix.M21 = (x4 - x1) / tmp2;
+                    translateMatrix.M22 = (y4 - y1) / tmp2;
 
                     
 
