@@ -146,12 +146,13 @@ namespace CubeDemo.Tests
             var cube = new Cube();
             cube.SetCubeDimentions(240, 114, 182);
             cube.RotateCube(30, 20, 0);
-            Point corner = Visuals.SurfaceOf(cube).FacesLocations[(int)FaceLocation.Front].LeftTopCorner;
+            CubeSurface surface = Visuals.SurfaceOf(cube);
+            Point corner = surface.FacesLocations[(int)FaceLocation.Front].LeftTopCorner;
 
             new Cube().SetCubeDimentions(100, 100, 100);
             cube.RotateCube(30, 20, 0);
 
-            Assert.Equal(corner, Visuals.SurfaceOf(cube).FacesLocations[(int)FaceLocation.Front].LeftTopCorner);
+            Assert.Equal(corner, surface.FacesLocations[(int)FaceLocation.Front].LeftTopCorner);
         }
 
         [Fact]
