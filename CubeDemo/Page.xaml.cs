@@ -27,7 +27,7 @@ namespace CubeDemo
             InitializeComponent(); 
             // Syvinix is the package shown at startup, so this repeats the sample1 button setup;
             // change both together.
-            syvinix_cube.SetCubeDimentions(240, 114, 182);
+            syvinix_cube.SetCubeDimensions(240, 114, 182);
             syvinix_cube.CanvasBackground = new SolidColorBrush(Color.FromArgb(255, 178, 181, 214));
             syvinix_cube.SetFacesBackColor(Color.FromArgb(255,255,255,255));
             // The last three numbers are passed separately from the cube dimensions above, so
@@ -65,7 +65,7 @@ namespace CubeDemo
 
             sample1_btn.Click += (o, e) =>
             {
-                syvinix_cube.SetCubeDimentions(240, 114, 182);
+                syvinix_cube.SetCubeDimensions(240, 114, 182);
                 syvinix_cube.CanvasBackground = new SolidColorBrush(Color.FromArgb(255, 178, 181, 214));
                 syvinix_cube.SetFacesBackColor(Color.FromArgb(255, 255, 255, 255));
                 syvinix_cube.SetFacesImages("/images/Syvinix/K-Front.jpg", "/images/Syvinix/K-Back.jpg", "/images/Syvinix/K-Left.jpg", "/images/Syvinix/K-Right.jpg", "/images/Syvinix/K-Bottom.jpg", "/images/Syvinix/K-Top.jpg", 200, 95, 152);
@@ -85,7 +85,7 @@ namespace CubeDemo
             {
                 // Each click rebuilds the cube and reloads its six face images, even when this
                 // package is already shown.
-                tv_box_cube.SetCubeDimentions(390, 44, 259);
+                tv_box_cube.SetCubeDimensions(390, 44, 259);
                 tv_box_cube.CanvasBackground = new SolidColorBrush(Color.FromArgb(255, 195, 165, 220));
                 tv_box_cube.SetFacesBackColor(Color.FromArgb(255, 230, 206, 160));
                 tv_box_cube.SetFacesImages("/images/TV_Box/B-Front.jpg", "/images/TV_Box/B-Back.jpg", "/images/TV_Box/B-Left.jpg", "/images/TV_Box/B-Right.jpg", "/images/TV_Box/B-Bottom.jpg", "/images/TV_Box/B-Top.jpg", 300, 34, 199);
@@ -102,7 +102,7 @@ namespace CubeDemo
 
             sample3_btn.Click += (o, e) =>
             {
-                serials_cube.SetCubeDimentions(200, 270, 68);
+                serials_cube.SetCubeDimensions(200, 270, 68);
                 serials_cube.CanvasBackground = new SolidColorBrush(Color.FromArgb(255, 249, 178, 161));
                 // This cube takes six separate face colours, one per face, instead of a single
                 // colour.

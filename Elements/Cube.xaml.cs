@@ -20,15 +20,15 @@ namespace Elements
         private int _actualWidth, _actualHeight, _actualDepth;
 
         /// <summary>
-        /// Every angle or size setter rebuilds all six faces, so RotateCube or SetCubeDimentions
+        /// Every angle or size setter rebuilds all six faces, so RotateCube or SetCubeDimensions
         /// triggers three full rebuilds, one per axis.
         /// </summary>
         public int AngleX
         {
-            get { return cs.angelX; }
+            get { return cs.angleX; }
             set 
             { 
-                cs.angelX = value;
+                cs.angleX = value;
                 SetImagesToFaces();
             }
         }
@@ -52,7 +52,7 @@ namespace Elements
         }
         /// <summary>
         /// This hides UserControl.Width for callers that go through Cube, and is private, so box
-        /// width can only be set through SetCubeDimentions.
+        /// width can only be set through SetCubeDimensions.
         /// </summary>
         private int Width
         {
@@ -216,7 +216,7 @@ namespace Elements
             this.SetImagesToFaces();
         }
 
-        public void SetCubeDimentions(int _width, int _height, int _depth)
+        public void SetCubeDimensions(int _width, int _height, int _depth)
         {
             this.Width = _width;
             this.Height = _height;
@@ -242,47 +242,47 @@ namespace Elements
         /// </summary>
         private void SetImagesToFaces()
         {
-            int w_h_mimimum, w_d_mimimum, h_d_mimimum;
-            // Despite the names these take the larger of each pair, so every face image is square;
+            int w_h_maximum, w_d_maximum, h_d_maximum;
+            // These take the larger of each pair, so every face image is square;
             // width 300 and height 200 give 300 by 300 for front and back.
-            w_h_mimimum = (ActualWidth <= ActualHeight) ? ActualHeight : ActualWidth;
-            w_d_mimimum = (ActualWidth <= ActualDepth) ? ActualDepth : ActualWidth;
-            h_d_mimimum = (ActualHeight <= ActualDepth) ? ActualDepth : ActualHeight;
+            w_h_maximum = (ActualWidth <= ActualHeight) ? ActualHeight : ActualWidth;
+            w_d_maximum = (ActualWidth <= ActualDepth) ? ActualDepth : ActualWidth;
+            h_d_maximum = (ActualHeight <= ActualDepth) ? ActualDepth : ActualHeight;
 
             FacesCanvas.Children.Clear();
 
             // FacesLocations is indexed 0 front, 1 right, 2 back, 3 left, 4 top, 5 bottom; the
             // index must match the face being built.
-            FaceFront = new Face(MainCubeCanvas.Width, MainCubeCanvas.Height, w_h_mimimum, w_h_mimimum, FrontImage, FaceLocation.Front);
+            FaceFront = new Face(MainCubeCanvas.Width, MainCubeCanvas.Height, w_h_maximum, w_h_maximum, FrontImage, FaceLocation.Front);
             // Corners go in clockwise from top left, the order setTransform maps to the image's
             // top-left, top-right, bottom-right and bottom-left.
             FaceFront.MakeDistortion(cs.FacesLocations[0].LeftTopCorner, cs.FacesLocations[0].RightTopCorner, cs.FacesLocations[0].RightBottomCorner, cs.FacesLocations[0].LeftBottomCorner);
             if (cs.FacesLocations[0].IsVisible)
                 FacesCanvas.Children.Add(FaceFront);
 
-            FaceBack = new Face(MainCubeCanvas.Width, MainCubeCanvas.Height, w_h_mimimum, w_h_mimimum, BackImage, FaceLocation.Back);
+            FaceBack = new Face(MainCubeCanvas.Width, MainCubeCanvas.Height, w_h_maximum, w_h_maximum, BackImage, FaceLocation.Back);
             FaceBack.MakeDistortion(cs.FacesLocations[2].LeftTopCorner, cs.FacesLocations[2].RightTopCorner, cs.FacesLocations[2].RightBottomCorner, cs.FacesLocations[2].LeftBottomCorner);
             if (cs.FacesLocations[2].IsVisible)
                 FacesCanvas.Children.Add(FaceBack);
 
             // Left and right faces span height and depth, so they use the larger of those two.
-            FaceLeft = new Face(MainCubeCanvas.Width, MainCubeCanvas.Height, h_d_mimimum, h_d_mimimum, LeftImage, FaceLocation.Left);
+            FaceLeft = new Face(MainCubeCanvas.Width, MainCubeCanvas.Height, h_d_maximum, h_d_maximum, LeftImage, FaceLocation.Left);
             FaceLeft.MakeDistortion(cs.FacesLocations[3].LeftTopCorner, cs.FacesLocations[3].RightTopCorner, cs.FacesLocations[3].RightBottomCorner, cs.FacesLocations[3].LeftBottomCorner);
             if (cs.FacesLocations[3].IsVisible)
                 FacesCanvas.Children.Add(FaceLeft);
 
-            FaceRight = new Face(MainCubeCanvas.Width, MainCubeCanvas.Height, h_d_mimimum, h_d_mimimum, RightImage, FaceLocation.Right);
+            FaceRight = new Face(MainCubeCanvas.Width, MainCubeCanvas.Height, h_d_maximum, h_d_maximum, RightImage, FaceLocation.Right);
             FaceRight.MakeDistortion(cs.FacesLocations[1].LeftTopCorner, cs.FacesLocations[1].RightTopCorner, cs.FacesLocations[1].RightBottomCorner, cs.FacesLocations[1].LeftBottomCorner);
             if (cs.FacesLocations[1].IsVisible)
                 FacesCanvas.Children.Add(FaceRight);
 
             // Top and bottom faces span width and depth.
-            FaceTop = new Face(MainCubeCanvas.Width, MainCubeCanvas.Height, w_d_mimimum, w_d_mimimum, TopImage, FaceLocation.Top);
+            FaceTop = new Face(MainCubeCanvas.Width, MainCubeCanvas.Height, w_d_maximum, w_d_maximum, TopImage, FaceLocation.Top);
             FaceTop.MakeDistortion(cs.FacesLocations[4].LeftTopCorner, cs.FacesLocations[4].RightTopCorner, cs.FacesLocations[4].RightBottomCorner, cs.FacesLocations[4].LeftBottomCorner);
             if (cs.FacesLocations[4].IsVisible)
                 FacesCanvas.Children.Add(FaceTop);
 
-            FaceBottom = new Face(MainCubeCanvas.Width, MainCubeCanvas.Height, w_d_mimimum, w_d_mimimum, BottomImage, FaceLocation.Bottom);
+            FaceBottom = new Face(MainCubeCanvas.Width, MainCubeCanvas.Height, w_d_maximum, w_d_maximum, BottomImage, FaceLocation.Bottom);
             FaceBottom.MakeDistortion(cs.FacesLocations[5].LeftTopCorner, cs.FacesLocations[5].RightTopCorner, cs.FacesLocations[5].RightBottomCorner, cs.FacesLocations[5].LeftBottomCorner);
             if (cs.FacesLocations[5].IsVisible)
                 FacesCanvas.Children.Add(FaceBottom);

@@ -15,14 +15,14 @@ namespace Elements
     {
         /// <summary>
         /// Rotation in radians used by the projection; derived from the integer angles at the start
-        /// of SetCubeByRotateAngels.
+        /// of SetCubeByRotateAngles.
         /// </summary>
         private double _xRotation = 0.0;
         private double _yRotation = 0.0;
         private double _zRotation = 0.0;
         private int _angleX = 0;
         private int _angleY = 0;
-        private int _angelZ = 0;
+        private int _angleZ = 0;
         /// <summary>
         /// Half-extents: vertices sit at plus and minus these values, so a size of 150 spans 300
         /// units before projection.
@@ -55,7 +55,7 @@ namespace Elements
             CreateFacesLocations();
             set_defaults();
             CreateFaces();
-            SetCubeByRotateAngels();
+            SetCubeByRotateAngles();
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Elements
             bottom_face_back_color = default_color;
             top_face_back_color = default_color;
             CreateFaces();
-            SetCubeByRotateAngels();
+            SetCubeByRotateAngles();
         }
 
         public void SetFacesBackColor(Color front_color, Color back_color, Color left_color, Color right_color, Color bottom_color, Color top_color)
@@ -82,10 +82,10 @@ namespace Elements
             bottom_face_back_color = bottom_color;
             top_face_back_color = top_color;
             CreateFaces();
-            SetCubeByRotateAngels();
+            SetCubeByRotateAngles();
         }
 
-        public int angelX
+        public int angleX
         {
             get
             {
@@ -104,7 +104,7 @@ namespace Elements
                     angle -= 360;
                 }
                 _angleX = angle;
-                SetCubeByRotateAngels();
+                SetCubeByRotateAngles();
             }
         }
 
@@ -126,7 +126,7 @@ namespace Elements
                     angle -= 360;
                 }
                 _angleY = angle;
-                SetCubeByRotateAngels();
+                SetCubeByRotateAngles();
             }
         }
 
@@ -134,7 +134,7 @@ namespace Elements
         {
             get
             {
-                return _angelZ;
+                return _angleZ;
             }
             set
             {
@@ -147,8 +147,8 @@ namespace Elements
                 {
                     angle -= 360;
                 }
-                _angelZ = angle;
-                SetCubeByRotateAngels();
+                _angleZ = angle;
+                SetCubeByRotateAngles();
             }
         }
 
@@ -165,7 +165,7 @@ namespace Elements
             {
                 CubeXSize = value;
                 CreateVertices();
-                SetCubeByRotateAngels();
+                SetCubeByRotateAngles();
             }
         }
 
@@ -179,7 +179,7 @@ namespace Elements
             {
                 CubeYSize = value;
                 CreateVertices();
-                SetCubeByRotateAngels();
+                SetCubeByRotateAngles();
             }
         }
 
@@ -193,7 +193,7 @@ namespace Elements
             {
                 CubeZSize = value;
                 CreateVertices();
-                SetCubeByRotateAngels();
+                SetCubeByRotateAngles();
             }
         }
 
@@ -339,20 +339,20 @@ namespace Elements
         /// </summary>
         private void CreateFacesLocations()
         {
-            FaceCorners face_corener_0 = new FaceCorners();
-            FaceCorners face_corener_1 = new FaceCorners();
-            FaceCorners face_corener_2 = new FaceCorners();
-            FaceCorners face_corener_3 = new FaceCorners();
-            FaceCorners face_corener_4 = new FaceCorners();
-            FaceCorners face_corener_5 = new FaceCorners();
+            FaceCorners face_corners_0 = new FaceCorners();
+            FaceCorners face_corners_1 = new FaceCorners();
+            FaceCorners face_corners_2 = new FaceCorners();
+            FaceCorners face_corners_3 = new FaceCorners();
+            FaceCorners face_corners_4 = new FaceCorners();
+            FaceCorners face_corners_5 = new FaceCorners();
             FacesLocations = new List<FaceCorners>()
         {
-            face_corener_0,
-            face_corener_1,
-            face_corener_2,
-            face_corener_3,
-            face_corener_4,
-            face_corener_5,
+            face_corners_0,
+            face_corners_1,
+            face_corners_2,
+            face_corners_3,
+            face_corners_4,
+            face_corners_5,
         };
         }
 
@@ -434,7 +434,7 @@ namespace Elements
 
         }
 
-        private void SetCubeByRotateAngels()
+        private void SetCubeByRotateAngles()
         {
             double nx;
             double ny;
@@ -443,7 +443,7 @@ namespace Elements
             // Degrees to radians with 0.0175 close to pi/180: 90 degrees gives 1.575.
             _yRotation = this._angleX * 0.0175;
             _xRotation = this._angleY * 0.0175;
-            _zRotation = this._angelZ * 0.0175;
+            _zRotation = this._angleZ * 0.0175;
 
             // Perspective: screen = rotated * offset / (z + zoom) + centre. With size 150, zoom is
             // 710, so a point at x 150, z 0 lands 59 pixels right of centre.

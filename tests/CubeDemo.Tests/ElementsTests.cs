@@ -42,7 +42,7 @@ namespace CubeDemo.Tests
             var surface = new CubeSurface();
             surface.CanvasWidth = 400;
             surface.CanvasHeight = 400;
-            surface.angelX = 0;
+            surface.angleX = 0;
             return surface;
         }
 
@@ -65,7 +65,7 @@ namespace CubeDemo.Tests
         {
             CubeSurface surface = Surface400();
 
-            surface.angelX = 90;
+            surface.angleX = 90;
 
             Assert.True(surface.FacesLocations[(int)FaceLocation.Right].IsVisible);
             Assert.False(surface.FacesLocations[(int)FaceLocation.Front].IsVisible);
@@ -76,11 +76,11 @@ namespace CubeDemo.Tests
         {
             var surface = new CubeSurface();
 
-            surface.angelX = -30;
+            surface.angleX = -30;
             surface.angleY = 725;
             surface.angleZ = 360;
 
-            Assert.Equal(new[] { 330, 5, 0 }, new[] { surface.angelX, surface.angleY, surface.angleZ });
+            Assert.Equal(new[] { 330, 5, 0 }, new[] { surface.angleX, surface.angleY, surface.angleZ });
         }
 
         [Fact]
@@ -129,7 +129,7 @@ namespace CubeDemo.Tests
             var cube = new Cube();
             cube.CanvasWidth = 600;
             cube.CanvasHeight = 560;
-            cube.SetCubeDimentions(240, 114, 182);
+            cube.SetCubeDimensions(240, 114, 182);
             cube.SetFacesImages("f.jpg", "b.jpg", "l.jpg", "r.jpg", "bo.jpg", "t.jpg", 200, 95, 152);
 
             cube.RotateCube(30, 20, 0);
@@ -144,12 +144,12 @@ namespace CubeDemo.Tests
         public void CubeKeepsItsOwnSizeBesideAnotherCube()
         {
             var cube = new Cube();
-            cube.SetCubeDimentions(240, 114, 182);
+            cube.SetCubeDimensions(240, 114, 182);
             cube.RotateCube(30, 20, 0);
             CubeSurface surface = Visuals.SurfaceOf(cube);
             Point corner = surface.FacesLocations[(int)FaceLocation.Front].LeftTopCorner;
 
-            new Cube().SetCubeDimentions(100, 100, 100);
+            new Cube().SetCubeDimensions(100, 100, 100);
             cube.RotateCube(30, 20, 0);
 
             Assert.Equal(corner, surface.FacesLocations[(int)FaceLocation.Front].LeftTopCorner);
