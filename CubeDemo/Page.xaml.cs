@@ -16,7 +16,7 @@ namespace CubeDemo
         /// Shared step counter for the arrow-button animation; reset to 1 by each Start*Timer call
         /// and advanced once per tick.
         /// </summary>
-        private static int i = 0;
+        private static int step = 0;
         private bool isMouseCaptured;
         private Point mousePosition;
         public Page()
@@ -124,24 +124,24 @@ namespace CubeDemo
         /// All four arrow buttons are disabled while a run is active so a second Start call cannot
         /// replace Timer while the old one is still ticking.
         /// </summary>
-        public void StartLeftTimer(object o, RoutedEventArgs sender)
+        public void StartLeftTimer(object sender, RoutedEventArgs e)
         {
-            i = 1;
+            step = 1;
             left_btn.IsEnabled = false;
             right_btn.IsEnabled = false;
             up_btn.IsEnabled = false;
             down_btn.IsEnabled = false;
             Timer = new DispatcherTimer();
-            // A tick every 70 ms; with i starting at 1 and the run stopping at 120, there are 119
-            // ticks of 3 degrees, about 357 degrees in roughly 8.3 seconds.
+            // A tick every 70 ms; with step starting at 1 and the run stopping at 120, there are
+            // 119 ticks of 3 degrees, about 357 degrees in roughly 8.3 seconds.
             Timer.Interval = new TimeSpan(0, 0, 0, 0, 70);
             Timer.Tick += new EventHandler(Left_Tick);
             Timer.Start();
         }
 
-        public void StartRightTimer(object o, RoutedEventArgs sender)
+        public void StartRightTimer(object sender, RoutedEventArgs e)
         {
-            i = 1;
+            step = 1;
             left_btn.IsEnabled = false;
             right_btn.IsEnabled = false;
             up_btn.IsEnabled = false;
@@ -152,9 +152,9 @@ namespace CubeDemo
             Timer.Start();
         }
 
-        public void StartUpTimer(object o, RoutedEventArgs sender)
+        public void StartUpTimer(object sender, RoutedEventArgs e)
         {
-            i = 1;
+            step = 1;
             left_btn.IsEnabled = false;
             right_btn.IsEnabled = false;
             up_btn.IsEnabled = false;
@@ -165,9 +165,9 @@ namespace CubeDemo
             Timer.Start();
         }
 
-        public void StartDownTimer(object o, RoutedEventArgs sender)
+        public void StartDownTimer(object sender, RoutedEventArgs e)
         {
-            i = 1;
+            step = 1;
             left_btn.IsEnabled = false;
             right_btn.IsEnabled = false;
             up_btn.IsEnabled = false;
@@ -178,13 +178,13 @@ namespace CubeDemo
             Timer.Start();
         }
 
-        public void Left_Tick(object o, EventArgs sender)
+        public void Left_Tick(object sender, EventArgs e)
         {
-            // Incrementing before the check means the tick that makes i reach 120 still applies
-            // its rotation.
-            i++;
+            // Incrementing before the check means the tick that makes step reach 120 still
+            // applies its rotation.
+            step++;
             serials_cube.AngleX = serials_cube.AngleX + 3;
-            if (i >= 120)
+            if (step >= 120)
             {
                 // Stopping the timer and re-enabling the buttons must happen together, otherwise
                 // the buttons stay disabled.
@@ -196,12 +196,12 @@ namespace CubeDemo
             }
         }
 
-        public void Right_Tick(object o, EventArgs sender)
+        public void Right_Tick(object sender, EventArgs e)
         {
-            i++;
+            step++;
             // Right turns the opposite way to Left on the same AngleX axis.
             serials_cube.AngleX = serials_cube.AngleX - 3;
-            if (i >= 120)
+            if (step >= 120)
             {
                 Timer.Stop();
                 left_btn.IsEnabled = true;
@@ -211,12 +211,12 @@ namespace CubeDemo
             }
         }
 
-        public void Up_Tick(object o, EventArgs sender)
+        public void Up_Tick(object sender, EventArgs e)
         {
-            i++;
+            step++;
             // Up and Down rotate AngleY instead, with the same step size and tick count.
             serials_cube.AngleY = serials_cube.AngleY + 3;
-            if (i >= 120)
+            if (step >= 120)
             {
                 Timer.Stop();
                 left_btn.IsEnabled = true;
@@ -226,11 +226,11 @@ namespace CubeDemo
             }
         }
 
-        public void Down_Tick(object o, EventArgs sender)
+        public void Down_Tick(object sender, EventArgs e)
         {
-            i++;
+            step++;
             serials_cube.AngleY = serials_cube.AngleY - 3;
-            if (i >= 120)
+            if (step >= 120)
             {
                 Timer.Stop();
                 left_btn.IsEnabled = true;
