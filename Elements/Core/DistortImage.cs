@@ -216,13 +216,12 @@ namespace Elements.Core
             double y3 = 0;
             double y4 = 0;
 
-            Panel tC = _targetCanvas;
             int count = 0;
 
 
             for (count = 0; count < Quads.Count; ++count)
             {
-                QP = (QuadPoint)Quads[count];
+                QP = Quads[count];
                 P1 = QP.P1;
                 P2 = QP.P2;
                 P3 = QP.P3;
@@ -241,11 +240,6 @@ namespace Elements.Core
 
                 double corrx = 0;
                 double corry = 0;
-                double sampleRate = _SegmentCount;
-                // Width and height of one source cell; a cell of 150 image pixels mapped to 150
-                // screen pixels gives a scale of 1.
-                double tmp1 = _SourceWidth / sampleRate;
-                double tmp2 = _SourceHeight / sampleRate;
 
 
 
@@ -306,10 +300,10 @@ namespace Elements.Core
 
                     // Columns are the screen steps along the image's x and y edges, divided by the
                     // cell's width and height.
-                    translateMatrix.M11 = (x2 - x1) / tmp1;
-                    translateMatrix.M12 = (y2 - y1) / tmp1;
-                    translateMatrix.M21 = (x3 - x2) / tmp2;
-                    translateMatrix.M22 = (y3 - y2) / tmp2;
+                    translateMatrix.M11 = (x2 - x1) / _HorizontalSegmentLength;
+                    translateMatrix.M12 = (y2 - y1) / _HorizontalSegmentLength;
+                    translateMatrix.M21 = (x3 - x2) / _VerticalSegmentLength;
+                    translateMatrix.M22 = (y3 - y2) / _VerticalSegmentLength;
 
                     
 
@@ -352,7 +346,7 @@ namespace Elements.Core
                                                         System.Windows.Media.Color.FromArgb(255, 255, 250, 200));
                     }
 
-                    tC.Children.Add(finalPolygon);
+                    _targetCanvas.Children.Add(finalPolygon);
                     
                 }
 
@@ -398,21 +392,21 @@ namespace Elements.Core
                     translateMatrix.OffsetX = ttfx - x1;
                     translateMatrix.OffsetY = ttfy - y1;
 
-                    translateMatrix.M11 = (x3 - x4) / tmp1;
-                    translateMatrix.M12 = (y3 - y4) / tmp1;
-                    translateMatrix.M21 = (x4 - x1) / tmp2;
-                    translateMatrix.M22 = (y4 - y1) / tmp2;
+                    translateMatrix.M11 = (x3 - x4) / _HorizontalSegmentLength;
+                    translateMatrix.M12 = (y3 - y4) / _HorizontalSegmentLength;
+                    translateMatrix.M21 = (x4 - x1) / _VerticalSegmentLength;
+                    translateMatrix.M22 = (y4 - y1) / _VerticalSegmentLength;
 
                     
 
-                    // Moves each corner of the second triangle 1.0085 pixels away from its
+                    // Moves each corner of the second triangle polygonOverlap pixels away from its
                     // centroid, enlarging it slightly to hide seams; the first triangle is not
                     // enlarged.
                     double avgx = (x1 + x3 + x4) / 3;
                     double avgy = (y1 + y3 + y4) / 3;
 
                     double tdist = Math.Atan2(avgy - y1, avgx - x1);
-                    double dist = 1.0085;
+                    double dist = polygonOverlap;
 
                     x1 -= Math.Cos(tdist) * dist;
                     y1 -= Math.Sin(tdist) * dist;
@@ -460,7 +454,7 @@ namespace Elements.Core
                         finalPolygon.Fill = new System.Windows.Media.SolidColorBrush(
                                                 System.Windows.Media.Color.FromArgb(255, 255, 200, 200));
                     }
-                    tC.Children.Add(finalPolygon);
+                    _targetCanvas.Children.Add(finalPolygon);
 
 
                 }
